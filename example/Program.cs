@@ -32,7 +32,7 @@ public static class Program
         Scenes.Register();
         PlayerPrefs.Open(prefsFile);
         SceneManager.LoadScene(0);
-        Settle();
+        Engine.Run(0.2f);
     }
 
     /// <summary>Runs one command; each command but wait and show is followed by two frames.</summary>
@@ -89,12 +89,12 @@ public static class Program
                     Show();
                     return;
                 default:
-                    throw new FormatException("unknown command " + words[0]);
+                    throw new FormatException("unknown command; " + Usage);
             }
         }
         catch (Exception e)
         {
-            Console.WriteLine("Cannot do '" + line.Trim() + "': " + (e is IndexOutOfRangeException ? "an argument is missing" : e.Message) + " (" + Usage + ")");
+            Console.WriteLine("Cannot do '" + line.Trim() + "': " + (e is IndexOutOfRangeException ? "an argument is missing" : e.Message));
             return;
         }
         Settle();
@@ -116,25 +116,33 @@ public static class Program
         return GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
     }
 
-    // A button's OnClick: the public method of that name on the object's components, the argument turned into
-    // the parameter's type.
+    // A button's OnClick: the public method of that name on the components of the object or of the objects
+    // above it, the argument turned into the parameter's type. A button that is not interactable does nothing.
     static void Click(GameObject target, string methodName, string[] args)
     {
-        foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
+        Button button = target.GetComponent<Button>();
+        if (button != null && !button.interactable)
         {
-            MethodInfo method = behaviour.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-            if (method != null)
+            throw new ArgumentException(target.name + " is not interactable");
+        }
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            foreach (MonoBehaviour behaviour in t.gameObject.GetComponents<MonoBehaviour>())
             {
-                object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-                try
+                MethodInfo method = behaviour.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+                if (method != null)
                 {
-                    method.Invoke(behaviour, values);
+                    object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+                    try
+                    {
+                        method.Invoke(behaviour, values);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        UnityEngine.Debug.LogException(e.InnerException);
+                    }
+                    return;
                 }
-                catch (TargetInvocationException e)
-                {
-                    UnityEngine.Debug.LogException(e.InnerException);
-                }
-                return;
             }
         }
         throw new ArgumentException(target.name + " has no public method " + methodName + " taking " + args.Length + " argument(s)");

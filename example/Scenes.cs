@@ -45,9 +45,10 @@ public static class Scenes
     static void BuildSplash()
     {
         GameObject canvas = new GameObject("Canvas");
-        FirstScript first = new GameObject("Splash").AddComponent<FirstScript>();
+        FirstScript first = canvas.AddComponent<FirstScript>();
         first.IsOn = Ui(canvas, "Toggle", true).AddComponent<Toggle>();
         first.play = Ui(canvas, "Play", true).AddComponent<Button>();
+        Ui(canvas, "Privacy", true).AddComponent<Button>();
     }
 
     static void BuildDemo00()
