@@ -8,7 +8,6 @@ public class FirstScript : MonoBehaviour
     public Button play;
     void Awake()
     {
-        PlayerPrefs.SetInt("isFirst", 1);
         if (PlayerPrefs.GetInt("isFirst") == 1)
         {
             SceneManager.LoadScene(0);

@@ -88,9 +88,9 @@ public class GameManager : MonoBehaviour
 
     string[] missionnames = new string[] {"任务1：开始",
     "任务2：复仇","任务3：愤怒","任务4：战斗","任务5：前进","任务6：围攻","任务7：部落","任务8：为了胜利",
-        "任务9：地狱","任务10：黑暗萨满","任务11：新大陆","任务12：抵抗","任务13：死亡雪山","任务13：力量",
-        "任务15：皇冠","任务16：箭雨","任务17：挑战","任务18：矛","任务19：三角形","任务2：龙","任务21：愤怒",
-        "任务22：爬行","任务23：更多","任务23：呼救","任务25：沉寂"};
+        "任务9：地狱","任务10：黑暗萨满","任务11：新大陆","任务12：抵抗","任务13：死亡雪山","任务14：力量",
+        "任务15：皇冠","任务16：箭雨","任务17：挑战","任务18：矛","任务19：三角形","任务20：龙","任务21：愤怒",
+        "任务22：爬行","任务23：更多","任务24：呼救","任务25：沉寂"};
 
     string[] rusmissionnames = new string[] { "Миссия 1 : Разминка",
         "Миссия 2 : Месть","Миссия 3 : Гнев","Миссия 4 : Битва","Миссия 5 : Март","Миссия 6 : Осада","Миссия 7 : Орда","Миссия 8 : Победа ?",
@@ -331,17 +331,15 @@ public class GameManager : MonoBehaviour
                     {
                         pos = hit.point;
                     }
-                    // spawnway is the mission cap and s1 is the sandbox cap. The mission cap adds
-                    // 2 unless Gift and People are both 10, but the sandbox cap checks Coin
-                    // instead of People, so the two caps can differ from the counts shown in
-                    // Update.
+                    // spawnway is the mission cap and s1 is the sandbox cap. Each adds 2 unless
+                    // Gift and People are both 10, as the counts shown in Update do.
                     int spawnway = maxTroops[currentMis];
                     int s1 = sandbmaxTroops;
                     if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("People") != 10)
                     {
                         spawnway = maxTroops[currentMis] +2;
                     }
-                    if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("Coin") != 10)
+                    if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("People") != 10)
                     {
                         s1 = sandbmaxTroops +2;
                     }
@@ -394,9 +392,25 @@ public class GameManager : MonoBehaviour
         }
     }
     
+    /// <summary>
+    /// Asks the Android activity to pay for the item and returns its answer, true only when paid.
+    /// </summary>
+    private bool Pay(string item)
+    {
+        using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        {
+            using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                return obj_Activity.Call<bool>("Pay", item);
+            }
+        }
+    }
     public void DoubleGoldCoin()
     {
-
+        if (Pay("DoubleGoldCoin"))
+        {
+            PlayerPrefs.SetInt("Coin", 100);
+        }
     }
     public void CloseDoubleCoin()
     {
@@ -404,7 +418,10 @@ public class GameManager : MonoBehaviour
     }
     public void AddPeo()
     {
-
+        if (Pay("AddPeo"))
+        {
+            PlayerPrefs.SetInt("People", 100);
+        }
     }
     public void CloseAddPeople()
     {
@@ -412,7 +429,14 @@ public class GameManager : MonoBehaviour
     }
     public void UnlockTheCharacters()
     {
-
+        if (Pay("UnlockTheCharacters"))
+        {
+            PlayerPrefs.SetInt("unlockCharacters", 100);
+            for (int i = 0; i <= 24; i++)
+            {
+                PlayerPrefs.SetInt("" + i, 1);
+            }
+        }
     }
     public void CloseUnlockTheCharactersPanel()
     {
@@ -420,11 +444,17 @@ public class GameManager : MonoBehaviour
     }
     public void UnlockAllLevels()
     {
-
+        if (Pay("UnlockAllLevels"))
+        {
+            PlayerPrefs.SetInt("Levels", 100);
+        }
     }
     public void DiscountgiftBag()
     {
-
+        if (Pay("DiscountgiftBag"))
+        {
+            PlayerPrefs.SetInt("Gift", 100);
+        }
     }
     public void CloseDiscountgiftBagPanel()
     {
@@ -437,7 +467,10 @@ public class GameManager : MonoBehaviour
     }
     public void TopUpVIP()
     {
-
+        if (Pay("TopUpVIP"))
+        {
+            PlayerPrefs.SetInt("VIP", 100);
+        }
     }
     public void CloseVipPanel()
     {
