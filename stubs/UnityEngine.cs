@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t)
         {
-            Engine.destroys.Add(new KeyValuePair<GameObject, float>((GameObject)obj, Engine.clock + t));
+            Engine.destroys.Add(new KeyValuePair<GameObject, double>((GameObject)obj, Engine.clock + t));
         }
 
         public static void DestroyObject(Object obj)
@@ -461,9 +461,10 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static readonly List<Timer> invokes = new List<Timer>();
-        internal static readonly List<KeyValuePair<GameObject, float>> destroys = new List<KeyValuePair<GameObject, float>>();
+        internal static readonly List<KeyValuePair<GameObject, double>> destroys = new List<KeyValuePair<GameObject, double>>();
         internal static bool loading;
-        internal static float clock;
+        // Game time; a timer is due when the clock reaches it, give or take a rounding error.
+        internal static double clock;
         static int frame;
 
         internal class Routine
@@ -472,14 +473,14 @@ namespace UnityEngine
             public IEnumerator routine;
             public bool done;
             public int frame;
-            public float resumeAt;
+            public double resumeAt;
         }
 
         internal class Timer
         {
             public MonoBehaviour owner;
             public string method;
-            public float at;
+            public double at;
         }
 
         /// <summary>
@@ -508,12 +509,12 @@ namespace UnityEngine
                 {
                     routines.Remove(r);
                 }
-                else if (!r.done && frame > r.frame && clock >= r.resumeAt)
+                else if (!r.done && frame > r.frame && clock + 1e-4 >= r.resumeAt)
                 {
                     Advance(r);
                 }
             }
-            foreach (Timer t in invokes.Where(t => clock >= t.at).ToList())
+            foreach (Timer t in invokes.Where(t => clock + 1e-4 >= t.at).ToList())
             {
                 invokes.Remove(t);
                 if (t.owner)
@@ -533,7 +534,7 @@ namespace UnityEngine
                     agent.Move(dt);
                 }
             }
-            foreach (KeyValuePair<GameObject, float> d in destroys.Where(d => d.Value <= clock).ToList())
+            foreach (KeyValuePair<GameObject, double> d in destroys.Where(d => d.Value <= clock + 1e-4).ToList())
             {
                 destroys.Remove(d);
                 DestroyNow(d.Key);
@@ -544,7 +545,7 @@ namespace UnityEngine
         /// <summary>Runs frames for that much game time.</summary>
         public static void Run(float seconds)
         {
-            for (float t = 0f; t < seconds - 0.001f; t += FrameTime)
+            for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--)
             {
                 Step();
             }
