@@ -37,6 +37,7 @@ namespace UnityEngine
             return !(o is null) && !o.destroyed;
         }
 
+        // Equals and GetHashCode stay by reference; C# asks for them beside the operators.
         public override bool Equals(object other)
         {
             return base.Equals(other);

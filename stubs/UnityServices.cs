@@ -138,15 +138,6 @@ namespace UnityEngine
                 File.WriteAllLines(file, values.Select(p => p.Key + "=" + p.Value));
             }
         }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
-            if (file != null)
-            {
-                File.Delete(file);
-            }
-        }
     }
 
     public class AudioClip : Object
