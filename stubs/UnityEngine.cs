@@ -131,7 +131,7 @@ namespace UnityEngine
             active = value;
             if (was && !value)
             {
-                Engine.StopRoutines(transform);
+                Engine.StopRoutines(r => r.owner && r.owner.transform.IsChildOf(transform));
             }
             Engine.Activate(this);
         }
@@ -301,11 +301,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
-            foreach (Engine.Routine running in Engine.routines.Where(r => r.routine == routine).ToList())
-            {
-                running.done = true;
-                Engine.routines.Remove(running);
-            }
+            Engine.StopRoutines(r => r.routine == routine);
         }
 
         public void Invoke(string methodName, float time)
@@ -662,9 +658,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopRoutines(Transform deactivated)
+        internal static void StopRoutines(Func<Routine, bool> which)
         {
-            foreach (Routine r in routines.Where(r => r.owner && r.owner.transform.IsChildOf(deactivated)).ToList())
+            foreach (Routine r in routines.Where(which).ToList())
             {
                 r.done = true;
                 routines.Remove(r);
