@@ -298,17 +298,13 @@ public class GameManager : MonoBehaviour
                 fieldTroops.text = troopsonField + "/" + sandbmaxTroops;
             }
             possibleOrcs.text = orcsInField + "/" + sandbmaxTroops;
-            // In sandbox mode this runs every frame, so currentMoney keeps being reset to
-            // missionGold[currentMis] (plus "nn" when Gift or Coin is not 10) and replaces the
-            // 3500 set in Start. Spending in this mode lasts only until the next frame.
+            // In sandbox mode currentMoney keeps the 3500 set in Start, less what is spent.
             if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("Coin") != 10)
             {
-                currentMoney = missionGold[currentMis] + PlayerPrefs.GetInt("nn");
                 canplay = true;
             }
             else
             {
-                currentMoney = missionGold[currentMis];
                 canplay = true;
             }
         }
@@ -316,10 +312,9 @@ public class GameManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            // Input.GetTouch(0) throws when no touch is active, so a mouse click without a touch
-            // fails here before the UI check; on a touch screen the mouse-down event comes with
-            // touch 0.
-            if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+            // A touch is checked by its finger id; a mouse click without a touch by the mouse
+            // pointer id, -1.
+            if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
             {
                 if (myGameState == GameState.BeforePlay)
                 {
@@ -378,8 +373,8 @@ public class GameManager : MonoBehaviour
                     else if (hit.collider != null && hit.collider.tag == "blocker" && !humanspawn)
                     {
                         // Enemy placement uses orcprices but the same currentTroop index as
-                        // humans, and it shares the human sandbox cap s1, including its +2 bonus.
-                        if (spawntroop != null && orcCurrentMoney >= orcprices[currentTroop] && orcsInField < s1)
+                        // humans, and the sandbox cap without the +2 bonus, as possibleOrcs shows.
+                        if (spawntroop != null && orcCurrentMoney >= orcprices[currentTroop] && orcsInField < sandbmaxTroops)
                         {
                             orcsInField++;
                             orcCurrentMoney -= orcprices[currentTroop];
@@ -845,12 +840,11 @@ public class GameManager : MonoBehaviour
                 currentMoney = missionGold[currentMis] + PlayerPrefs.GetInt("nn");
                 break;
             case "heal":
-                if (PlayerPrefs.GetInt("Heal") > 0)
+                if (PlayerPrefs.GetInt("Heal") > 0 && GameObject.FindGameObjectWithTag("Player") != null)
                 {
                     GameObject.Find("healsfx").GetComponent<AudioSource>().Play();
-                    // troops[0] throws when no Player-tagged objects exist, so healing needs at
-                    // least one living troop. Each troop is reset to maxhp, and one Heal charge is
-                    // used.
+                    // Healing needs at least one troop, for the light on troops[0]. Each troop is
+                    // reset to maxhp, and one Heal charge is used.
                     GameObject[] troops = GameObject.FindGameObjectsWithTag("Player");
                     GameObject heal = Instantiate(heallight, troops[0].transform.position, Quaternion.identity) as GameObject;
                     Destroy(heal, 3.5f);

@@ -37,6 +37,11 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
+        public static int touchCount
+        {
+            get { return tapped ? 1 : 0; }
+        }
+
         /// <summary>For the host: a tap at world point (x, 0, z) in the next frame, maybe landing on the UI.</summary>
         public static void Tap(float x, float z, bool onUI)
         {

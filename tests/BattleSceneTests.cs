@@ -156,6 +156,7 @@ public class BattleSceneTests : Play
     public void BoughtPeopleRaiseTheSandboxCapBy2AsItsCountShows()
     {
         Battle("sandbox", ("People", 100));
+        GameManager.instance.currentMoney = 48 * 180;
         Run("click GameManager OnTroopsSpawn 8");
         for (int i = 0; i < 48; i++)
         {
@@ -179,5 +180,7 @@ public class BattleSceneTests : Play
         Assert.Single(Units("Enemy"));
         Assert.Equal("3400 $", Label("goldOrc"));
         Assert.Equal("1/45", Label("possibleOrcs"));
+        Run("click GameManager OnTroopsSpawn 8", "tap -4 0", "wait 1");
+        Assert.Equal("3320 $", Label("money"));
     }
 }
