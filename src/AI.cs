@@ -281,8 +281,8 @@ public class AI : MonoBehaviour
                     animator.Play("atk2");
                 }
                 audioSource.PlayOneShot(atkSfx);
-                GameObject temp = Instantiate(arrowPrefab, new Vector3(this.transform.position.x, this.transform.position.y + 0.7f, this.transform.position.z), Quaternion.identity);
-                Launch(temp);
+                GameObject arrow = Instantiate(arrowPrefab, new Vector3(this.transform.position.x, this.transform.position.y + 0.7f, this.transform.position.z), Quaternion.identity);
+                Launch(arrow);
                 break;
             case CharacterType.Siege:
                 if (attacking == true)
@@ -294,8 +294,8 @@ public class AI : MonoBehaviour
                     animator.Play("atk2");
                 }
                 audioSource.PlayOneShot(atkSfx);
-                GameObject temp1 = Instantiate(siegeRock, new Vector3(this.transform.position.x, this.transform.position.y + 1f, this.transform.position.z), Quaternion.identity);
-                Launch(temp1);
+                GameObject rock = Instantiate(siegeRock, new Vector3(this.transform.position.x, this.transform.position.y + 1f, this.transform.position.z), Quaternion.identity);
+                Launch(rock);
                 break;
             default:
                 if (attacking == true)
@@ -314,27 +314,25 @@ public class AI : MonoBehaviour
         target.gameObject.GetComponent<AI>().health -= damage;
     }
 
-    private void Launch(GameObject prefab)
+    private void Launch(GameObject projectile)
     {
-        Vector3 p = prefab.transform.position;
-        Vector3 v = target.position;
-        prefab.transform.LookAt(v);
+        projectile.transform.LookAt(target.position);
 
         // Launch speed from the range formula R = v²·sin(2θ)/g. At distance 10, g 9.81 and 30°: v
         // = √(10·9.81/0.866) ≈ 10.64.
-        float gSquared = Mathf.Sqrt(distance * -Physics.gravity.y / Mathf.Sin(Mathf.Deg2Rad * _angle * 2));
+        float launchSpeed = Mathf.Sqrt(distance * -Physics.gravity.y / Mathf.Sin(Mathf.Deg2Rad * _angle * 2));
         // Splits the speed into an up part and a forward part. At 30°: up ≈ 5.32, forward ≈ 9.21.
-        float bx = gSquared * Mathf.Sin(Mathf.Deg2Rad * _angle);
-        float by = gSquared * Mathf.Cos(Mathf.Deg2Rad * _angle);
+        float upSpeed = launchSpeed * Mathf.Sin(Mathf.Deg2Rad * _angle);
+        float forwardSpeed = launchSpeed * Mathf.Cos(Mathf.Deg2Rad * _angle);
 
-        Vector3 speed = new Vector3(0, bx, by);
+        Vector3 launchVelocity = new Vector3(0, upSpeed, forwardSpeed);
 
         // After LookAt, local +z points at the target. TransformVector turns it into world space
         // and also applies the object's scale.
-        Vector3 dir = prefab.transform.TransformVector(speed);
+        Vector3 dir = projectile.transform.TransformVector(launchVelocity);
 
         // The computed velocity is multiplied by 3 before it is applied.
-        prefab.GetComponent<Rigidbody>().velocity = dir * 3;
+        projectile.GetComponent<Rigidbody>().velocity = dir * 3;
     }
 
     public void Retarget()
