@@ -326,17 +326,17 @@ public class GameManager : MonoBehaviour
                     {
                         pos = hit.point;
                     }
-                    // spawnway is the mission cap and s1 is the sandbox cap. Each adds 2 unless
-                    // Gift and People are both 10, as the counts shown in Update do.
-                    int spawnway = maxTroops[currentMis];
-                    int s1 = sandbmaxTroops;
+                    // Each cap adds 2 unless Gift and People are both 10, as the counts shown in
+                    // Update do.
+                    int missionCap = maxTroops[currentMis];
+                    int sandboxCap = sandbmaxTroops;
                     if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("People") != 10)
                     {
-                        spawnway = maxTroops[currentMis] +2;
+                        missionCap = maxTroops[currentMis] +2;
                     }
                     if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("People") != 10)
                     {
-                        s1 = sandbmaxTroops +2;
+                        sandboxCap = sandbmaxTroops +2;
                     }
                     // The "blocker" tag sets the side: human troops only land on hits not tagged
                     // "blocker", and enemy troops only land on "blocker" hits. humanspawn records
@@ -345,7 +345,7 @@ public class GameManager : MonoBehaviour
                     {
                         if (PlayerPrefs.GetInt("missions") == 1)
                         {                           
-                            if (spawntroop != null && currentMoney >= prices[currentTroop] && troopsonField < spawnway)
+                            if (spawntroop != null && currentMoney >= prices[currentTroop] && troopsonField < missionCap)
                             {
                                 troopsonField++;
                                 currentMoney = currentMoney - prices[currentTroop];
@@ -355,17 +355,17 @@ public class GameManager : MonoBehaviour
                                 // A Quaternion built from raw components (0,180,0,0) is normalized
                                 // by Unity to a half turn about Y, so human troops face the
                                 // opposite way from enemy troops spawned with (0,0,0,0).
-                                GameObject man = Instantiate(spawntroop, pos, new Quaternion(0f, 180f, 0f, 0f));
+                                Instantiate(spawntroop, pos, new Quaternion(0f, 180f, 0f, 0f));
                                 audioSource.PlayOneShot(pop);
                             }
                         }
                         else
                         {
-                            if (spawntroop != null && currentMoney >= prices[currentTroop] && troopsonField < s1)
+                            if (spawntroop != null && currentMoney >= prices[currentTroop] && troopsonField < sandboxCap)
                             {
                                 troopsonField++;
                                 currentMoney -= prices[currentTroop];
-                                GameObject man = Instantiate(spawntroop, pos, new Quaternion(0f, 180f, 0f, 0f));
+                                Instantiate(spawntroop, pos, new Quaternion(0f, 180f, 0f, 0f));
                                 audioSource.PlayOneShot(pop);
                             }
                         }
@@ -378,7 +378,7 @@ public class GameManager : MonoBehaviour
                         {
                             orcsInField++;
                             orcCurrentMoney -= orcprices[currentTroop];
-                            GameObject ab = Instantiate(spawntroop, pos, new Quaternion(0f, 0f, 0f, 0f));
+                            Instantiate(spawntroop, pos, new Quaternion(0f, 0f, 0f, 0f));
                             audioSource.PlayOneShot(pop);
                         }
                     }
@@ -547,11 +547,11 @@ public class GameManager : MonoBehaviour
         else
         {
             addSomeTroopsTxt.SetActive(true);
-            Invoke("Turnoferis", 1.5f);
+            Invoke("HideAddSomeTroopsTxt", 1.5f);
             Debug.Log("Add some troops!");
         }
     }
-    void Turnoferis()
+    void HideAddSomeTroopsTxt()
     {
         addSomeTroopsTxt.SetActive(false);
     }
@@ -740,9 +740,9 @@ public class GameManager : MonoBehaviour
                         {
                             missionText.text = missionnames[currentMis];
                         }
-                        foreach (GameObject mi in missions)
+                        foreach (GameObject mission in missions)
                         {
-                            mi.SetActive(false);
+                            mission.SetActive(false);
                         }
                         missions[currentMis].SetActive(true);
                     }
@@ -756,9 +756,9 @@ public class GameManager : MonoBehaviour
                         {
                             missionText.text = missionnames[currentMis];
                         }
-                        foreach (GameObject mk in missions)
+                        foreach (GameObject mission in missions)
                         {
-                            mk.SetActive(false);
+                            mission.SetActive(false);
                         }
                         missions[currentMis].SetActive(true);
                     }
@@ -798,9 +798,9 @@ public class GameManager : MonoBehaviour
                         {
                             missionText.text = missionnames[currentMis];
                         }
-                        foreach (GameObject ml in missions)
+                        foreach (GameObject mission in missions)
                         {
-                            ml.SetActive(false);
+                            mission.SetActive(false);
                         }
                         missions[currentMis].SetActive(true);
                         canplay = true;
@@ -815,9 +815,9 @@ public class GameManager : MonoBehaviour
                         {
                             missionText.text = missionnames[currentMis];
                         }
-                        foreach (GameObject mn in missions)
+                        foreach (GameObject mission in missions)
                         {
-                            mn.SetActive(false);
+                            mission.SetActive(false);
                         }
                         missions[currentMis].SetActive(true);
                     }
@@ -846,7 +846,7 @@ public class GameManager : MonoBehaviour
                     // Healing needs at least one troop, for the light on troops[0]. Each troop is
                     // reset to maxhp, and one Heal charge is used.
                     GameObject[] troops = GameObject.FindGameObjectsWithTag("Player");
-                    GameObject heal = Instantiate(heallight, troops[0].transform.position, Quaternion.identity) as GameObject;
+                    GameObject heal = Instantiate(heallight, troops[0].transform.position, Quaternion.identity);
                     Destroy(heal, 3.5f);
                     foreach (GameObject t in troops)
                     {
@@ -863,13 +863,13 @@ public class GameManager : MonoBehaviour
                         // Only the first enemy with health above 0 takes 300 damage. The charge is
                         // used once any Enemy-tagged object exists, even if every enemy has health
                         // of 0 or less.
-                        GameObject[] troops = GameObject.FindGameObjectsWithTag("Enemy");// 找到敌方的英雄
-                        foreach (GameObject t in troops)// 循环敌方英雄
+                        GameObject[] enemyTroops = GameObject.FindGameObjectsWithTag("Enemy");// 找到敌方的英雄
+                        foreach (GameObject t in enemyTroops)// 循环敌方英雄
                         {
                             if (t.GetComponent<AI>().health > 0)
                             {
                                 t.GetComponent<AI>().health -= 300;
-                                GameObject kf = Instantiate(killfx, t.transform.position, Quaternion.identity) as GameObject;
+                                GameObject kf = Instantiate(killfx, t.transform.position, Quaternion.identity);
                                 Destroy(kf, 0.5f);
                                 GameObject.Find("dirtexpl").GetComponent<AudioSource>().Play();
                                 break;
