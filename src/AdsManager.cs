@@ -8,13 +8,13 @@ public class AdsManager : MonoBehaviour
     string reward;
     private RewardBasedVideoAd rewardBasedVideo;
     private InterstitialAd interstitial;
-    bool adwatched1, adwatched2, adwatched3, failedload;
+    bool goldAdWatched, troopsAdWatched, multiplyAdWatched, failedload;
     void Start()
     {
         string appid = "YOUR_ADMOB_APP_ID";
-        adwatched1 = false;
-        adwatched2 = false;
-        adwatched3 = false;
+        goldAdWatched = false;
+        troopsAdWatched = false;
+        multiplyAdWatched = false;
         failedload = false;
 
         // Interstitials load only when "NoAds" is not 1 and "VeinaKarta" is not 0. Unset keys read
@@ -53,28 +53,28 @@ public class AdsManager : MonoBehaviour
         while (1 == 1)
         {
             yield return null;
-            if (adwatched1 == true)
+            if (goldAdWatched == true)
             {
                 // Each flag is cleared after its reward, so one flag grants one reward.
                 GameManager.instance.currentMoney += GameManager.instance.rwgold; // This gives gold to player after playing ad.
                 GameManager.instance.watchadBtngold.SetActive(false);
-                adwatched1 = false;
+                goldAdWatched = false;
             }
-            if (adwatched2 == true)
+            if (troopsAdWatched == true)
             {
                 // Troops are added only to the current mission's slot.
                 GameManager.instance.maxTroops[GameManager.instance.currentMis] += GameManager.instance.rwtroops;
                 GameManager.instance.watchAdBtnTroops.SetActive(false);
-                adwatched2 = false;
+                troopsAdWatched = false;
             }
-            if (adwatched3 == true)
+            if (multiplyAdWatched == true)
             {
                 // The text shows reward plus rewardfromad, but only rewardfromad is saved. With 50
                 // and 100: "+ 150", Diamonds +100.
                 GameManager.instance.earnedTxt.text = "+ " + (GameManager.instance.reward + GameManager.instance.rewardfromad).ToString();
                 PlayerPrefs.SetInt("Diamonds", PlayerPrefs.GetInt("Diamonds") + GameManager.instance.rewardfromad);
                 GameManager.instance.watchAdMultiply.SetActive(false);
-                adwatched3 = false;
+                multiplyAdWatched = false;
             }
             if (failedload == true)
             {
@@ -109,30 +109,30 @@ public class AdsManager : MonoBehaviour
     {
         if (reward == "gold")
         {
-            adwatched1 = true;
+            goldAdWatched = true;
         }
         if (reward == "troops")
         {
-            adwatched2 = true;
+            troopsAdWatched = true;
         }
         if (reward == "multiply")
         {
-            adwatched3 = true;
+            multiplyAdWatched = true;
         }
     }
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
         if (reward == "gold")
         {
-            adwatched1 = true;
+            goldAdWatched = true;
         }
         if (reward == "troops")
         {
-            adwatched2 = true;
+            troopsAdWatched = true;
         }
         if (reward == "multiply")
         {
-            adwatched3 = true;
+            multiplyAdWatched = true;
         }
     }
 
