@@ -843,12 +843,12 @@ public class GameManager : MonoBehaviour
                 if (PlayerPrefs.GetInt("Heal") > 0 && GameObject.FindGameObjectWithTag("Player") != null)
                 {
                     GameObject.Find("healsfx").GetComponent<AudioSource>().Play();
-                    // Healing needs at least one troop, for the light on troops[0]. Each troop is
-                    // reset to maxhp, and one Heal charge is used.
-                    GameObject[] troops = GameObject.FindGameObjectsWithTag("Player");
-                    GameObject heal = Instantiate(heallight, troops[0].transform.position, Quaternion.identity);
+                    // Healing needs at least one troop, for the light on playerTroops[0]. Each
+                    // troop is reset to maxhp, and one Heal charge is used.
+                    GameObject[] playerTroops = GameObject.FindGameObjectsWithTag("Player");
+                    GameObject heal = Instantiate(heallight, playerTroops[0].transform.position, Quaternion.identity);
                     Destroy(heal, 3.5f);
-                    foreach (GameObject t in troops)
+                    foreach (GameObject t in playerTroops)
                     {
                         t.GetComponent<AI>().health = t.GetComponent<AI>().maxhp;
                     }
