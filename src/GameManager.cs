@@ -298,15 +298,7 @@ public class GameManager : MonoBehaviour
                 fieldTroops.text = troopsonField + "/" + sandbmaxTroops;
             }
             possibleOrcs.text = orcsInField + "/" + sandbmaxTroops;
-            // In sandbox mode currentMoney keeps the 3500 set in Start, less what is spent.
-            if (PlayerPrefs.GetInt("Gift") != 10 || PlayerPrefs.GetInt("Coin") != 10)
-            {
-                canplay = true;
-            }
-            else
-            {
-                canplay = true;
-            }
+            canplay = true;
         }
 
         if (Input.GetMouseButtonDown(0))
